@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class BallAtk : MonoBehaviour
+{
+    [HideInInspector]
+    public float atk = 0;
+}

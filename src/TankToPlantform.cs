@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class TankToPlantform : MonoBehaviour
+{
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+    }
+}
