@@ -116,7 +116,7 @@ public class FlyDiamond : MonoBehaviour
     /// the left with a rightward hop. Each coin pays the whole reward, so a divided brick pays 10
     /// times reward.
     /// </summary>
-    public void DestroyBrick(Transform GeneratePos, string reward, bool updateProgress, bool divide)
+    public void DestroyBrick(Transform GeneratePos, string reward, bool updateProgress = false, bool divide = false)
     {
         if (divide)
         {
