@@ -101,6 +101,7 @@ public class Challenge : MonoBehaviour
     public void GenerateChallengeLv(int lv)
     {
         UpdateStarUI();
+        curLv = lv;
         // lv counts from 1: level 1 uses challenges[0].
         challengeScene = GameObject.Instantiate(challenges[lv - 1]);
         challengeUI.SetActive(false);

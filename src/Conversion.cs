@@ -170,7 +170,7 @@ public class Conversion : MonoBehaviour
 
         if (dota != -1) na--;
         if (dotb != -1) nb--;
-        int dot = dota + dotb;
+        int dot = Math.Max(dota, 0) + Math.Max(dotb, 0);
         int[] res = new int[na + nb];
         for (int i = na - 1; i >= 0; i--)
         {
@@ -201,7 +201,7 @@ public class Conversion : MonoBehaviour
             n++;
             m++;
         }
-        string str = new string(result);
+        string str = new string(result, 0, n);
         str = str.Split('.')[0];
         return str;
     }

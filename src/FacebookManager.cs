@@ -7,6 +7,10 @@ public class FacebookManager : MonoBehaviour
 {
     void Awake()
     {
+        if (!FB.IsInitialized)
+            FB.Init(InitCallback, OnHideUnity);
+        else
+            FB.ActivateApp();
     }
     void InitCallback()
     {

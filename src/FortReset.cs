@@ -7,5 +7,6 @@ public class FortReset : MonoBehaviour {
 	public TankMerge tankMerge;
 	void OnMouseUp()
 	{
+		tankMerge.OnResetBtn();
 	}
 }

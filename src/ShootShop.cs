@@ -105,7 +105,7 @@ public class ShootShop : MonoBehaviour
             PlayerPrefs.SetInt("buyTimes"+randomIndex, buyTimes + 1);
             //使用金币
             float curAdd = ShopManager.Instance.downAddition[PlayerPrefs.GetInt("downLevel", 1) - 1];
-            Gold.Instance.UseGold((float.Parse(curPrice) * curAdd).ToString("##"));
+            Gold.Instance.UseGold((float.Parse(curPrice) * Mathf.Pow(randomIndex == 0 ? 1.07f : 1.175f, buyTimes) * curAdd).ToString("##"));
             //更新价格
             if (randomIndex == 0)
             {

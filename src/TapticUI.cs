@@ -10,7 +10,7 @@ public class TapticUI : MonoBehaviour
 
     public void OnButtonClick()
     {
-        if(PlayerPrefs.GetInt("vibration",1) == 1)
+        if(PlayerPrefs.GetInt("Taptic",1) == 1)
             MultiHaptic.HapticLight();
     }
 }

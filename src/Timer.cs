@@ -31,7 +31,7 @@ public class Timer : MonoBehaviour
         DontDestroyOnLoad(gameObject);
         TimeFinish += () =>
         {
-            ShootShop.Instance.speedUp = false;
+            ShootShop.Instance.StopSpeedUp();
             moneyTimeInt = 0;
         };
 

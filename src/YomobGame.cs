@@ -82,6 +82,8 @@ public class YomobGame : MonoBehaviour
 
     public static void ShowToast(string msg)
     {
+        if (_AndroidJavaObject != null)
+            _AndroidJavaObject.Call("showToast", new object[] { msg });
     }
 
     public void ShowAd(string type)
