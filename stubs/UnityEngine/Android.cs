@@ -27,7 +27,12 @@ namespace UnityEngine
             receiver?.SendMessage(message, value);
         }
 
-        void Load(string type) => EngineHost.Later(1, () => { loaded = true; Send("OnRewardLoaded", type); });
+        // The ad is ready at once; the network's notice comes on a later frame.
+        void Load(string type)
+        {
+            loaded = true;
+            EngineHost.Later(1, () => Send("OnRewardLoaded", type));
+        }
 
         public override void Call(string methodName, params object[] args)
         {
@@ -44,7 +49,7 @@ namespace UnityEngine
                     if (!loaded) { EngineHost.Later(1, () => Send("OnAdError", type)); break; }
                     loaded = false;
                     EngineHost.Later(1, () => Send("OnAdShow", type));
-                    EngineHost.Later(2, () => { Send("OnAdClose", type); Load(type); });
+                    EngineHost.Later(2, () => { Load(type); Send("OnAdClose", type); });
                     break;
             }
         }

@@ -413,6 +413,6 @@ namespace UnityEngine
         public static void Later(int frames, Action action) => Engine.later.Add((Time.frameCount + frames, action));
 
         /// <summary>Adds a listener that the scene itself wires (a persistent one, kept by RemoveAllListeners).</summary>
-        public static void Wire(Events.UnityEventBase e, Object target, string method) => e.persistent.Add((target, method));
+        public static void Wire(Events.UnityEventBase e, Object target, string method, object argument = null) => e.persistent.Add((target, method, argument));
     }
 }

@@ -13,22 +13,22 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         // Listeners the scene wires (Unity's persistent listeners): a target and a method name.
-        internal List<(Object target, string method)> persistent = new List<(Object, string)>();
+        internal List<(Object target, string method, object argument)> persistent = new List<(Object, string, object)>();
 
         internal UnityEventBase CloneFor(Dictionary<Object, Object> map)
         {
             var copy = (UnityEventBase)Activator.CreateInstance(GetType());
-            copy.persistent = persistent.Select(p => (map.TryGetValue(p.target, out var t) ? t : p.target, p.method)).ToList();
+            copy.persistent = persistent.Select(p => (map.TryGetValue(p.target, out var t) ? t : p.target, p.method, p.argument)).ToList();
             return copy;
         }
 
         protected void InvokePersistent(object[] args)
         {
-            foreach (var (target, method) in persistent.ToArray())
+            foreach (var (target, method, argument) in persistent.ToArray())
             {
                 if (!target) continue;
                 var m = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public).First(x => x.Name == method);
-                Engine.Run(() => m.Invoke(target, m.GetParameters().Length == 0 ? null : args));
+                Engine.Run(() => m.Invoke(target, m.GetParameters().Length == 0 ? null : argument != null ? new[] { argument } : args));
             }
         }
     }
