@@ -84,10 +84,10 @@ namespace Player
             return "";
         }
 
-        public static string Drag(string path, string to)
+        public static string Drag(string path, string to) => Drag(Need(path), Need(to));
+
+        public static string Drag(GameObject go, GameObject target)
         {
-            var go = Need(path);
-            var target = Need(to);
             PointAt(go);
             EngineHost.Send(go, "OnMouseDown");
             PointAt(target);

@@ -110,6 +110,7 @@ namespace Player
                 var alarm = UI("Alarm", canvas).Add<Alarm>();
                 alarm.alarm = Picture("alarm", alarm.transform);
                 alarm.line = Picture("line", alarm.transform);
+                alarm.alarm.color = alarm.line.color = Color.clear;
                 return alarm;
             }
 

@@ -245,7 +245,7 @@ namespace UnityEngine
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     bool serialized = f.IsPublic || f.IsDefined(typeof(SerializeField));
-                    if ((engineType || serialized) && !typeof(Delegate).IsAssignableFrom(f.FieldType) && !f.IsNotSerialized)
+                    if ((engineType || serialized) && !typeof(Delegate).IsAssignableFrom(f.FieldType))
                         f.SetValue(to, CloneValue(f.GetValue(from), map));
                 }
         }

@@ -1,0 +1,21 @@
+using UnityEngine;
+using Xunit;
+
+public class StartTests : GameTest
+{
+    [Fact]
+    public void Start_ShowsGoldStarsLeagueAndBuyGuide()
+    {
+        Load();
+        Assert.Equal("$1,000", Text("Canvas/gold"));
+        Assert.Equal("0", Text("Canvas/star"));
+        Assert.Equal("bronze4", Text("Canvas/leagueName"));
+        Assert.Equal(0, Find("Canvas/progress").GetComponent<UnityEngine.UI.Slider>().value);
+        Assert.Equal(0, Find("Canvas/piggy/piggySlider").GetComponent<UnityEngine.UI.Slider>().value);
+        Assert.True(Shown("Canvas/buyFinger"));
+        Assert.True(TTADManager.Instance.couldShow);
+        Wait(5);
+        Assert.Empty(GameObject.FindGameObjectsWithTag("Brick"));
+        NoErrors();
+    }
+}
