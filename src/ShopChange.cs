@@ -80,6 +80,7 @@ public class ShopChange : MonoBehaviour
 		}
 		// Captures downLevel from this call. After a purchase, InitButton runs again and wires the
 		// next item.
+		downBtns[downLevel - 1].onClick.RemoveAllListeners();
 		downBtns[downLevel - 1].onClick.AddListener(delegate
 		{
 			// "##" formats the price with no decimals, so 80000 becomes "80000".
@@ -108,6 +109,7 @@ public class ShopChange : MonoBehaviour
 		}
 		upOwners[upLevel - 1].SetActive(false);
 		upLocks[upLevel - 1].SetActive(false);
+		upBtns[upLevel - 1].onClick.RemoveAllListeners();
 		upBtns[upLevel - 1].onClick.AddListener(delegate
 		{
 			Gold.Instance.UseGold(upPrice[upLevel - 1].ToString("##"));

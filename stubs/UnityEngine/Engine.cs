@@ -79,9 +79,9 @@ namespace UnityEngine
         // Visits an object and the children that are active along with it.
         static void Walk(GameObject go, Action<GameObject> visit)
         {
-            if (!go.selfActive) return;
             visit(go);
-            foreach (Transform c in go.transform.children.ToArray()) Walk(c.gameObject, visit);
+            foreach (Transform c in go.transform.children.ToArray())
+                if (c.gameObject.selfActive) Walk(c.gameObject, visit);
         }
 
         static MonoBehaviour[] Scripts(GameObject go) => go.components.OfType<MonoBehaviour>().ToArray();
