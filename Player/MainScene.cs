@@ -295,14 +295,6 @@ namespace Player
             piggy.claimStar = Label("price", piggy.claimBtn.transform);
             Button("back", piggy.scalePop, piggy, "OnBackBtn");
 
-            var offline = Node("OfflineReward").Add<OfflineReward>();
-            offline.offlineGO = UI("offlinePop", top, active: false);
-            offline.offlineGold = Label("gold", offline.offlineGO.transform);
-            offline.goldPos = UI("goldPos", offline.offlineGO.transform).transform;
-            Button("claim", offline.offlineGO.transform, offline, "GetOfflineReward");
-            Button("ad", offline.offlineGO.transform, offline, "GetAdOfflineReward");
-            Button("star", offline.offlineGO.transform, offline, "GetStarOfflineReward");
-
             Node("TimerCreater").Add<TimerCreater>().CloneTemp = timerPrefab;
 
             // The buy button and the shop buttons.
@@ -342,6 +334,14 @@ namespace Player
             pass.blackUp = UI("blackUp", pass.transform, 0, 960).transform;
             pass.blackDown = UI("blackDown", pass.transform, 0, -960).transform;
             progress.passAnima = pass.gameObject;
+
+            var offline = Node("OfflineReward").Add<OfflineReward>();
+            offline.offlineGO = UI("offlinePop", top, active: false);
+            offline.offlineGold = Label("gold", offline.offlineGO.transform);
+            offline.goldPos = UI("goldPos", offline.offlineGO.transform).transform;
+            Button("claim", offline.offlineGO.transform, offline, "GetOfflineReward");
+            Button("ad", offline.offlineGO.transform, offline, "GetAdOfflineReward");
+            Button("star", offline.offlineGO.transform, offline, "GetStarOfflineReward");
 
             var autoMerge = UI("AutoMerge", canvas, -450, 0).Add<AutoMergePop>();
             Button("open", autoMerge.transform, autoMerge, "OnOpenBtn");

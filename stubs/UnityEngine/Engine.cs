@@ -14,7 +14,7 @@ namespace UnityEngine
         public IEnumerator routine;
         public string name;
         public Coroutine handle = new Coroutine();
-        public float untilScaled = float.MinValue, untilReal = float.MinValue;
+        public double untilScaled = double.MinValue, untilReal = double.MinValue;
         public Coroutine waitFor;
         public int resumeFrame;
         public bool stopped;
@@ -24,7 +24,7 @@ namespace UnityEngine
     {
         public MonoBehaviour owner;
         public string method;
-        public float due, rate;
+        public double due, rate;
     }
 
     internal static class Engine
@@ -32,7 +32,9 @@ namespace UnityEngine
         internal static readonly List<GameObject> all = new List<GameObject>();
         static readonly List<Routine> routines = new List<Routine>();
         static readonly List<Invocation> invokes = new List<Invocation>();
-        static readonly List<(float due, GameObject go)> timedDestroys = new List<(float, GameObject)>();
+        static readonly List<(double due, GameObject go)> timedDestroys = new List<(double, GameObject)>();
+        // The clocks, kept in double so that long runs do not drift.
+        internal static double clock, realClock;
         static readonly List<GameObject> destroyQueue = new List<GameObject>();
         internal static readonly List<(int frame, Action action)> later = new List<(int, Action)>();
         internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
@@ -149,7 +151,7 @@ namespace UnityEngine
                 c.gameObject.components.Remove(c);
                 return;
             }
-            if (t > 0) timedDestroys.Add((Time.time + t, go));
+            if (t > 0) timedDestroys.Add((clock + t, go));
             else if (!go.pendingDestroy) { go.pendingDestroy = true; destroyQueue.Add(go); }
         }
 
@@ -288,23 +290,23 @@ namespace UnityEngine
             try { more = r.routine.MoveNext(); }
             catch (Exception e) { Report(e); more = false; }
             if (!more) { r.stopped = r.handle.done = true; routines.Remove(r); return; }
-            r.untilScaled = r.untilReal = float.MinValue;
+            r.untilScaled = r.untilReal = double.MinValue;
             r.waitFor = null;
             r.resumeFrame = Time.frameCount + 1;
             switch (r.routine.Current)
             {
-                case WaitForSeconds w: r.untilScaled = Time.time + w.seconds; break;
-                case WaitForSecondsRealtime w: r.untilReal = Time.unscaledTime + w.seconds; break;
+                case WaitForSeconds w: r.untilScaled = clock + w.seconds; break;
+                case WaitForSecondsRealtime w: r.untilReal = realClock + w.seconds; break;
                 case Coroutine c: r.waitFor = c; break;
                 case IEnumerator nested: r.waitFor = StartCoroutine(r.owner, nested, null); break;
             }
         }
 
         static bool Ready(Routine r) =>
-            Time.frameCount >= r.resumeFrame && Time.time >= r.untilScaled - 1e-4f && Time.unscaledTime >= r.untilReal - 1e-4f && (r.waitFor == null || r.waitFor.done);
+            Time.frameCount >= r.resumeFrame && clock >= r.untilScaled - 1e-6 && realClock >= r.untilReal - 1e-6 && (r.waitFor == null || r.waitFor.done);
 
         internal static void AddInvoke(MonoBehaviour owner, string method, float time, float rate) =>
-            invokes.Add(new Invocation { owner = owner, method = method, due = Time.time + time, rate = rate });
+            invokes.Add(new Invocation { owner = owner, method = method, due = clock + time, rate = rate });
 
         static void RunStarts()
         {
@@ -318,11 +320,11 @@ namespace UnityEngine
 
         internal static void Frame()
         {
-            float dt = 1f / 60f;
-            Time.unscaledDeltaTime = dt;
-            Time.deltaTime = dt * Time.timeScale;
-            Time.time += Time.deltaTime;
-            Time.unscaledTime += dt;
+            const double dt = 1.0 / 60;
+            Time.unscaledDeltaTime = (float)dt;
+            Time.deltaTime = (float)dt * Time.timeScale;
+            clock += dt * Time.timeScale;
+            realClock += dt;
             Time.frameCount++;
             RunStarts();
             Physics2D.Step(Time.deltaTime);
@@ -336,13 +338,13 @@ namespace UnityEngine
                 if (!r.stopped && !r.owner.IsDead && Ready(r)) Step(r);
             foreach (var i in invokes.ToArray())
             {
-                if (i.owner.IsDead || Time.time < i.due - 1e-4f) continue;
+                if (i.owner.IsDead || clock < i.due - 1e-6) continue;
                 if (i.rate < 0) invokes.Remove(i); else i.due += i.rate;
                 Call(i.owner, i.method);
             }
             foreach (var l in later.Where(l => l.frame <= Time.frameCount).ToList()) { later.Remove(l); Run(l.action); }
             FrameHooks?.Invoke();
-            foreach (var d in timedDestroys.Where(d => Time.time >= d.due - 1e-4f).ToList()) { timedDestroys.Remove(d); Destroy(d.go, 0); }
+            foreach (var d in timedDestroys.Where(d => clock >= d.due - 1e-6).ToList()) { timedDestroys.Remove(d); Destroy(d.go, 0); }
             while (destroyQueue.Count > 0)
             {
                 var batch = destroyQueue.ToList();

@@ -16,8 +16,7 @@ namespace UnityEngine
         public static float timeScale = 1;
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
-        public static float time { get; internal set; }
-        public static float unscaledTime { get; internal set; }
+        public static float time => (float)Engine.clock;
         public static int frameCount { get; internal set; }
     }
 
