@@ -112,7 +112,7 @@ public class BrickTests : GameTest
     }
 
     [Fact]
-    public void ScreenClear_KeyAAndBrickAtTheBottomFillThePiggyBank()
+    public void BricksReachBottom_TriggerAndKeyAClearScreenIntoPiggyBank()
     {
         Load();
         var bricks = BrickGenerate.Instance;

@@ -6,7 +6,9 @@ public class StartTests : GameTest
     [Fact]
     public void Start_ShowsGoldStarsLeagueAndBuyGuide()
     {
-        Load();
+        string printed = Printed(Load);
+        Assert.Contains("TT: init", printed);
+        Assert.Contains("FB: activate app", printed);
         Assert.Equal("$1,000", Text("Canvas/gold"));
         Assert.Equal("0", Text("Canvas/star"));
         Assert.Equal("bronze4", Text("Canvas/leagueName"));
