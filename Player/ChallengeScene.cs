@@ -63,7 +63,7 @@ namespace Player
             alarm.alarm = Picture("alarm", alarm.transform);
             alarm.line = Picture("line", alarm.transform);
             Node("BrickMesh", null, 0, -2).Add<BrickMesh>();
-            Shared.Walls(new Vector3(0, -4), typeof(DestroyTriiger_Challenge));
+            Shared.Walls(new Vector3(0, -4, 0), typeof(DestroyTriiger_Challenge));
 
             var challenge = Node("Challenge").Add<Challenge>();
             challenge.FailPop = failPop;

@@ -283,7 +283,7 @@ namespace Player
             bricks.TopPos = Node("TopPos", null, 0, 9.6f).transform;
             bricks.brick5X = Label("brick5X", canvas, "5X", 0, 700).gameObject;
             bricks.brick5X.SetActive(false);
-            Shared.Walls(new Vector3(0, -0.5f), typeof(DestroyTriiger));
+            Shared.Walls(new Vector3(0, -0.5f, 0), typeof(DestroyTriiger));
 
             var piggy = UI("piggy", canvas, 400, 800).Add<PiggyGold>();
             piggy.gold = Label("piggyGold", piggy.transform);

@@ -53,11 +53,11 @@ public class MiscTests : GameTest
         PlayerPrefs.SetInt("star", 9);
         Load();
         Player.Commands.Key("D");
-        Assert.False(PlayerPrefs.HasKey("star"));
+        Assert.Equal(-1, PlayerPrefs.GetInt("star", -1));
         Click("Canvas/LevelMode/play");
         PlayerPrefs.SetInt("star", 9);
         Player.Commands.Key("D");
-        Assert.False(PlayerPrefs.HasKey("star"));
+        Assert.Equal(-1, PlayerPrefs.GetInt("star", -1));
     }
 
     [Fact]

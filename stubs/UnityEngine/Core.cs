@@ -149,10 +149,7 @@ namespace UnityEngine
         }
     }
 
-    public class Coroutine
-    {
-        internal bool done;
-    }
+    public class Coroutine { }
 
     public class MonoBehaviour : Behaviour
     {

@@ -15,7 +15,6 @@ namespace UnityEngine
         public string name;
         public Coroutine handle = new Coroutine();
         public double untilScaled = double.MinValue, untilReal = double.MinValue;
-        public Coroutine waitFor;
         public int resumeFrame;
         public bool stopped;
     }
@@ -281,7 +280,7 @@ namespace UnityEngine
 
         internal static void StopCoroutines(MonoBehaviour owner, Func<Routine, bool> which)
         {
-            foreach (var r in routines.Where(r => r.owner == (object)owner && which(r)).ToList()) { r.stopped = r.handle.done = true; routines.Remove(r); }
+            foreach (var r in routines.Where(r => r.owner == (object)owner && which(r)).ToList()) { r.stopped = true; routines.Remove(r); }
         }
 
         static void Step(Routine r)
@@ -289,21 +288,18 @@ namespace UnityEngine
             bool more;
             try { more = r.routine.MoveNext(); }
             catch (Exception e) { Report(e); more = false; }
-            if (!more) { r.stopped = r.handle.done = true; routines.Remove(r); return; }
+            if (!more) { r.stopped = true; routines.Remove(r); return; }
             r.untilScaled = r.untilReal = double.MinValue;
-            r.waitFor = null;
             r.resumeFrame = Time.frameCount + 1;
             switch (r.routine.Current)
             {
                 case WaitForSeconds w: r.untilScaled = clock + w.seconds; break;
                 case WaitForSecondsRealtime w: r.untilReal = realClock + w.seconds; break;
-                case Coroutine c: r.waitFor = c; break;
-                case IEnumerator nested: r.waitFor = StartCoroutine(r.owner, nested, null); break;
             }
         }
 
         static bool Ready(Routine r) =>
-            Time.frameCount >= r.resumeFrame && clock >= r.untilScaled - 1e-6 && realClock >= r.untilReal - 1e-6 && (r.waitFor == null || r.waitFor.done);
+            Time.frameCount >= r.resumeFrame && clock >= r.untilScaled - 1e-6 && realClock >= r.untilReal - 1e-6;
 
         internal static void AddInvoke(MonoBehaviour owner, string method, float time, float rate) =>
             invokes.Add(new Invocation { owner = owner, method = method, due = clock + time, rate = rate });

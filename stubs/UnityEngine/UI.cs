@@ -8,7 +8,6 @@ using System.Reflection;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
 
     public abstract class UnityEventBase
     {
@@ -47,13 +46,7 @@ namespace UnityEngine.Events
 
     public class UnityEvent<T0> : UnityEventBase
     {
-        readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
-        public void AddListener(UnityAction<T0> call) => listeners.Add(call);
-        public void Invoke(T0 arg)
-        {
-            InvokePersistent(new object[] { arg });
-            foreach (var l in listeners.ToArray()) Engine.Run(() => l(arg));
-        }
+        public void Invoke(T0 arg) => InvokePersistent(new object[] { arg });
     }
 }
 
