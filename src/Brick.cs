@@ -85,6 +85,7 @@ public class Brick : MonoBehaviour {
                 string gold = (float.Parse(totalHealth)*BrickGenerate.Instance.rewardOneHealth[PlayerPrefs.GetInt("maxFortLv",1)-1]).ToString("##");
                 FlyDiamond.Instance.AllScreenDestroy(transform,gold);
             }
+            gameObject.tag = "Untagged";
             Destroy(gameObject);
         }
     }

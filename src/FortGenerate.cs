@@ -107,6 +107,7 @@ public class FortGenerate : MonoBehaviour
             go.transform.DOScale(Vector3.one * plantformSize, 0.1f).OnComplete(() =>
             {
                 tankMerge.initPos = go.transform.localPosition;
+                tankMerge.initShootPos = go.transform.position;
                 tankMerge.shooting = true;
                 plantform.hasMerge_Shoot[index] = false;
                 go.GetComponent<TankMerge>().plantIndex = index;

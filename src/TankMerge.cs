@@ -237,10 +237,10 @@ public class TankMerge : MonoBehaviour
                         transform.localScale = Vector3.one * FortGenerate.Instance.plantformSize;
 
                         shootBall.shootSwitch = true;
-                        plantform.hasShoot[nextPlantIndex] = true;
                         plantform.hasShoot[plantIndex] = false;
-                        plantform.fortInPlantform[nextPlantIndex - 1] = transform;
+                        plantform.hasShoot[nextPlantIndex] = true;
                         plantform.fortInPlantform[plantIndex - 1] = null;
+                        plantform.fortInPlantform[nextPlantIndex - 1] = transform;
                         plantIndex = nextPlantIndex;
                         initShootPos = transform.position;
                         tankController.AimNearestBrick();
@@ -343,7 +343,7 @@ public class TankMerge : MonoBehaviour
 
                             shootBall.shootSwitch = false;
                             shooting = false;
-                            initShootPos = transform.position;
+                            initPos = transform.localPosition;
 
                             Plantform.Instance.SaveFort();
 
@@ -717,6 +717,13 @@ public class TankMerge : MonoBehaviour
 
     public void ResetSelf()
     {
+        if (shooting)
+        {
+            shootBall.shootSwitch = true;
+            transform.position = initShootPos;
+            tankController.AimNearestBrick();
+            return;
+        }
         transform.localPosition = initPos;
     }
 
@@ -777,12 +784,27 @@ public class TankMerge : MonoBehaviour
     {
         if (shootBall.shootSwitch)
         {
-            transform.localPosition = initPos;
+            int index = curIndex;
+            if (plantform.fortInSpace[index] != null || plantform.hasFort[index])
+            {
+                List<Transform> emptySpace = plantform.GetEmptySpace();
+                if (emptySpace.Count == 0)
+                    return;
+                index = System.Array.IndexOf(plantform.fortspaces, emptySpace[0]);
+            }
+            transform.position = plantform.fortspaces[index].parent.TransformPoint(plantform.fortspaces[index].localPosition + new Vector3(0, -12, -1));
+            initPos = transform.localPosition;
             transform.localRotation = Quaternion.Euler(0, 0, 0);
             transform.localScale = Vector3.one * FortGenerate.Instance.spaceSize;
             shootBall.shootSwitch = false;
             shooting = false;
             plantform.hasShoot[plantIndex] = false;
+            plantform.hasFort[index] = true;
+            plantform.fortInSpace[index] = transform;
+            plantform.fortInPlantform[plantIndex - 1] = null;
+            curIndex = index;
+            tankController.StopAimNearestBrick();
+            Plantform.Instance.SaveFort();
         }
 
     }

@@ -128,7 +128,8 @@ public class BrickTests : GameTest
         Assert.True(high);
 
         Brick(bricks.brickSquare, -0.3f, "10");
-        Wait(2);
+        Wait(1);
+        Assert.Equal(0, MaxAlpha(1));
         Assert.Equal("40", PlayerPrefs.GetString("PiggyGold"));
         Assert.Equal("40$", Text("Canvas/piggy/piggyGold"));
         Assert.Single(GameObject.FindGameObjectsWithTag("Brick"));

@@ -144,6 +144,10 @@ public class MergeTests : GameTest
         Assert.True(PlatformFort(1).GetComponent<TankMerge>().shooting);
         Assert.True(PlatformFort(1).GetComponentInChildren<ShootBall>().shootSwitch);
         Assert.Equal(1, PlayerPrefs.GetInt("plantform_shoot0"));
+        Drag(PlatformFort(1), Find("Canvas/plantform1"));
+        Assert.Equal("fort1(Clone)", Platform(1));
+        Assert.True(Plantform.Instance.hasShoot[1]);
+        Assert.Equal(1, PlayerPrefs.GetInt("plantform_shoot0"));
 
         Drag(PlatformFort(1), Find("Canvas/plantform2"));
         Assert.Null(Platform(1));
@@ -172,10 +176,23 @@ public class MergeTests : GameTest
         Assert.Null(Platform(2));
         Assert.False(SlotFort(4).GetComponentInChildren<ShootBall>().shootSwitch);
 
+        Drag(SlotFort(3), Find("Canvas/plantform1"));
+        Drag(PlatformFort(1), Find("Canvas/FortSpace5"));
+        var swapped = SlotFort(4);
+        Assert.Equal("fort3(Clone)", swapped.name);
+        Assert.Equal("fort4(Clone)", Platform(1));
+        var inSlot = swapped.transform.position;
+        Drag(swapped, Find("Canvas/leagueName"));
+        Assert.Equal(inSlot, swapped.transform.position);
+
         Load();
         Wait(1);
-        Assert.Equal("fort3(Clone)", Slot(3));
-        Assert.Equal("fort4(Clone)", Slot(4));
+        Assert.Equal("fort3(Clone)", Slot(4));
+        Assert.Equal("fort4(Clone)", Platform(1));
+        var restored = PlatformFort(1);
+        var onPlatform = restored.transform.position;
+        Drag(restored, Find("Canvas/leagueName"));
+        Assert.Equal(onPlatform, restored.transform.position);
         NoErrors();
     }
 }

@@ -7,7 +7,7 @@ public class ShopTests : GameTest
     [Fact]
     public void Trash_ConfirmRefundsATenthAndCancelPutsBack()
     {
-        LoadWithForts(1, 1);
+        LoadWithForts(1, 1, 1);
         Drag(SlotFort(0), Find("Canvas/trashcan"));
         Assert.True(Shown("CanvasTop/TrashcanPop(Clone)"));
         Assert.Equal("$100", Text("CanvasTop/TrashcanPop(Clone)/pop/gold"));
@@ -27,20 +27,49 @@ public class ShopTests : GameTest
         Assert.Equal("fort1(Clone)", Slot(1));
         Assert.Equal(home, fort.transform.localPosition);
         Assert.Equal(1, Time.timeScale);
+
+        Drag(SlotFort(2), Find("Canvas/plantform1"));
+        var shooter = PlatformFort(1);
+        var onPlatform = shooter.transform.position;
+        Drag(shooter, Find("Canvas/trashcan"));
+        Click("CanvasTop/TrashcanPop(Clone)/pop/cancel");
+        Wait(0.5f);
+        Assert.Equal(onPlatform, shooter.transform.position);
+        Assert.True(shooter.GetComponentInChildren<ShootBall>().shootSwitch);
         NoErrors();
     }
 
     [Fact]
-    public void Reset_TappingTheResetPartStopsAShootingTank()
+    public void Reset_TappingTheResetPartMovesAShootingTankToASlot()
     {
         PlayerPrefs.SetInt("plantform_shoot0", 1);
-        LoadWithForts();
+        LoadWithForts(2, 0, 0, 1);
         var fort = PlatformFort(1);
         Tap("Canvas/plantform1/fort1(Clone)/reset");
         Assert.False(fort.GetComponent<TankMerge>().shooting);
         Assert.False(fort.GetComponentInChildren<ShootBall>().shootSwitch);
         Assert.False(Plantform.Instance.hasShoot[1]);
+        Assert.Null(Platform(1));
+        Assert.Equal("fort1(Clone)", Slot(1));
+        Assert.Equal(0, PlayerPrefs.GetInt("plantform_shoot0"));
+        Assert.Equal(1, PlayerPrefs.GetInt("plantform1"));
+        Buy();
+        Assert.Equal("fort1(Clone)", Slot(2));
+        Drag(fort, Find("Canvas/FortSpace3"));
+        Wait(0.5f);
+        Assert.Equal("fort2(Clone)", Slot(2));
+
+        Drag(SlotFort(3), Find("Canvas/plantform2"));
+        Tap("Canvas/FortSpace4/fort1(Clone)/reset");
+        Assert.Equal("fort1(Clone)", Slot(3));
+        Assert.Null(Platform(2));
         NoErrors();
+
+        PlayerPrefs.SetInt("plantform_shoot0", 1);
+        LoadWithForts(1, 1, 1, 1, 1, 1, 1, 1, 1, 1);
+        Tap("Canvas/plantform1/fort1(Clone)/reset");
+        Assert.Equal("fort1(Clone)", Platform(1));
+        Assert.True(PlatformFort(1).GetComponent<TankMerge>().shooting);
     }
 
     [Fact]
