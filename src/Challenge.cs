@@ -135,6 +135,7 @@ public class Challenge : MonoBehaviour
         DoMask();
         challengeUI.SetActive(true); //相同；打开
         PlayerPrefs.SetInt("challenge" + lv, 1); //设置状态
+        InitPassText();
     }
 
     public void FailChallengeLv(int lv)

@@ -183,7 +183,7 @@ public class Conversion : MonoBehaviour
         }
 
         int pos = 0;
-        while (res[pos] == 0)
+        while (pos < na + nb - dot - 1 && res[pos] == 0)
         {
             pos++;
         }

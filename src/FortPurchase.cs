@@ -48,6 +48,8 @@ public class FortPurchase : MonoBehaviour
             Buy();
             PlayerPrefs.SetInt("FreeBuy", 0);
             ShopManager.Instance.FreeBuyTime();
+            ShopManager.Instance.ClearFort();
+            ShopManager.Instance.InitShopAll();
         };
     }
 

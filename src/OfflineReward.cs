@@ -70,12 +70,12 @@ public class OfflineReward : MonoBehaviour
             {
                 if (moneyTimeInt > offlineSeconds)
                 {
-                    Timer.Instance.moneyTimeInt -=offlineSeconds;
+                    Timer.Instance.StartCountDown(moneyTimeInt - offlineSeconds);
                 }
                 else
                 {
-                    // Clamped to 1 rather than 0, since 0 means no boost is running.
-                    Timer.Instance.moneyTimeInt = 1;
+                    // Restarted at 1 rather than 0, so the countdown still ends the boost.
+                    Timer.Instance.StartCountDown(1);
                 }
             }
 

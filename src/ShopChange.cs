@@ -86,6 +86,7 @@ public class ShopChange : MonoBehaviour
 			// "##" formats the price with no decimals, so 80000 becomes "80000".
 			Gold.Instance.UseGold(downPrice[downLevel - 1].ToString("##"));
 			PlayerPrefs.SetInt("downLevel", downLevel + 1);
+			ShopManager.Instance.ClearFort();
 			ShopManager.Instance.InitShopAll();
 			InitButton();
 			// Reports the level just bought, for example "discount_lv_1".

@@ -273,7 +273,7 @@ public class ShopManager : MonoBehaviour
         for(int j = 0;j<starFortBtn.Count;j++)
         {
             if(currLv<5)currLv = 5;
-            if(star > fortStarPrice[currLv-3-j])
+            if(star > fortStarPrice[currLv-4+j])
             {
                 ShowBtn(starFortBtn[j]);
             }

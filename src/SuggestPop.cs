@@ -52,16 +52,8 @@ public class SuggestPop : MonoBehaviour
         }
 
         int cur_league= PlayerPrefs.GetInt("league", 0);
-        if (!TTADManager.Instance.couldShow || cur_league==0)
-        {
-            Progress.Instance.downButton.interactable = false;
-        }
-
-
-        if (!(cur_league < League.Instance.leagues.Length-1))
-        {
-            Progress.Instance.upButton.interactable = false;
-        }
+        Progress.Instance.downButton.interactable = TTADManager.Instance.couldShow && cur_league != 0;
+        Progress.Instance.upButton.interactable = cur_league < League.Instance.leagues.Length-1;
     }
 
     private void OnDisable()

@@ -104,7 +104,7 @@ public class TurnTable : MonoBehaviour
         {
             starBtn.interactable = false;
         }
-        if (TTADManager.Instance.couldShow)
+        if (TTADManager.Instance.couldShow && PlayerPrefs.GetInt("FreeTurnTable", 3) > 0)
         {
             adBtn.interactable = true;
         }

@@ -142,7 +142,8 @@ public class BoostTests : GameTest
         SetAway(1);
         Player.Commands.Run("resume");
         Assert.InRange(Timer.Instance.moneyTimeInt, 238, 240);
-        Wait(0.1f);
+        Wait(1.1f);
+        Assert.InRange(Timer.Instance.moneyTimeInt, 236, 239);
         Assert.InRange(AutoMergePop.Instance.remainTime, 238, 240);
         NoErrors();
     }

@@ -26,6 +26,7 @@ public class ChallengeTests : GameTest
         Assert.Equal(1, PlayerPrefs.GetInt("challenge2"));
         Assert.Equal(0, PlayerPrefs.GetInt("challenge1"));
         Assert.True(Shown("Canvas/levels"));
+        Assert.Equal("2/50", Text("Canvas/levels/passed"));
         Assert.Null(Find("challenge2(Clone)"));
 
         Click("Canvas/levels/home");

@@ -45,5 +45,7 @@ public class ConversionTests
         Assert.Equal("107", Conversion.StringMultWithDot("100", "1.07"));
         Assert.Equal("13", Conversion.StringMultWithDot("2.5", "5.2"));
         Assert.Equal("56088", Conversion.StringMultWithDot("123", "456"));
+        Assert.Equal("0", Conversion.StringMultWithDot("0", "5"));
+        Assert.Equal("0", Conversion.StringMultWithDot("0.5", "1"));
     }
 }

@@ -94,6 +94,7 @@ public class RewardTests : GameTest
             }
         }
         Assert.True(seen.Count >= 3);
+        Assert.False(On("CanvasTop/turntablePop/turntable/ad"));
         Click("CanvasTop/turntablePop/turntable/back");
         Wait(0.5f);
         Assert.False(Shown("CanvasTop/turntablePop"));

@@ -80,6 +80,7 @@ public class ShopTests : GameTest
         Assert.True(Shown("Canvas/nextLeague"));
         Assert.Equal(1, PlayerPrefs.GetInt("GameReview"));
         Click("Canvas/nextLeague");
+        Assert.False(On("CanvasTop/suggestPop/pop/downgrade"));
         Assert.Equal("15", Text("CanvasTop/suggestPop/pop/nextPower"));
         Assert.Equal(0, Time.timeScale);
         Click("CanvasTop/suggestPop/pop/sure");
@@ -92,7 +93,6 @@ public class ShopTests : GameTest
         Assert.False(Shown("CanvasTop/suggestPop"));
         Assert.Equal(0, Find("Canvas/progress").GetComponent<Slider>().value);
 
-        Load();
         Progress.Instance.UpdateValue("10000");
         Click("Canvas/nextLeague");
         Click("CanvasTop/suggestPop/pop/downgrade");
@@ -154,14 +154,21 @@ public class ShopTests : GameTest
 
         PlayerPrefs.SetInt("maxFortLv", 6);
         PlayerPrefs.SetInt("FreeBuy", 1);
+        PlayerPrefs.SetInt("star", 5);
         Click("Canvas/ShootShop/shopBtn");
-        var ad = Find("Canvas/shop/fortView/content").transform.GetChild(1).Find("AdBtn");
+        content.GetChild(2).Find("StarBtn").GetComponent<Button>().onClick.Invoke();
+        Assert.True(content.GetChild(2).Find("StarBtn").GetComponent<Button>().interactable);
+        Assert.False(content.GetChild(3).Find("StarBtn").GetComponent<Button>().interactable);
+        var ad = content.GetChild(1).Find("AdBtn");
         Assert.True(ad.gameObject.activeSelf);
         ad.GetComponent<Button>().onClick.Invoke();
         Wait(0.1f);
+        Assert.Equal(50, content.childCount);
+        Assert.False(content.GetChild(1).Find("AdBtn").gameObject.activeSelf);
         Click("Canvas/shop/back");
         Wait(0.5f);
-        Assert.Equal("fort2(Clone)", Slot(2));
+        Assert.Equal("fort3(Clone)", Slot(2));
+        Assert.Equal("fort2(Clone)", Slot(3));
         Assert.Equal(0, PlayerPrefs.GetInt("FreeBuy"));
         NoErrors();
     }
@@ -188,6 +195,7 @@ public class ShopTests : GameTest
         Assert.False(Shown("Canvas/shop/otherView/up2/lock"));
         Assert.True(Shown("Canvas/shop/otherView/up3/lock"));
         Click("Canvas/shop/fortTab");
+        Assert.Equal(50, Find("Canvas/shop/fortView/content").transform.childCount);
         Click("Canvas/shop/back");
         Assert.Equal("$95", Text("Canvas/ShootShop/buy/price"));
         Buy();
