@@ -82,7 +82,8 @@ namespace Player
             Button("retry", list.transform, challenge, "UseRetry");
             Button("home", list.transform, challenge, "OnHomeBtn");
             Button("restart", canvas, challenge, "OnRestarBtn");
-            Button("giveUp", canvas, challenge, "FailChallengeLv", 0);
+            var giveUp = Button("giveUp", canvas, challenge, "FailChallengeLv", 0);
+            EngineHost.Wire(giveUp.onClick, challenge, "DestroyScene");
         }
     }
 }

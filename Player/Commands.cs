@@ -4,6 +4,7 @@ using System;
 using System.Globalization;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -29,13 +30,25 @@ namespace Player
         /// <summary>An object by path from a root (inactive ones too), else as GameObject.Find finds it.</summary>
         public static GameObject Find(string path)
         {
-            var parts = path.Split(new[] { '/' }, 2);
+            var parts = path.Split('/');
             foreach (var root in EngineHost.Roots().Where(r => r.name == parts[0]))
             {
-                var t = parts.Length == 1 ? root.transform : root.transform.Find(parts[1]);
+                var t = root.transform;
+                for (int i = 1; i < parts.Length && t != null; i++) t = Child(t, parts[i]);
                 if (t != null) return t.gameObject;
             }
             return GameObject.Find(path);
+        }
+
+        /// <summary>The first child named part, or with "name[n]" the n-th child of that name (from 1).</summary>
+        static Transform Child(Transform parent, string part)
+        {
+            int n = 1;
+            var match = Regex.Match(part, @"^(.*)\[(\d+)\]$");
+            if (match.Success) { part = match.Groups[1].Value; n = int.Parse(match.Groups[2].Value); }
+            foreach (Transform child in parent)
+                if (child.name == part && --n == 0) return child;
+            return null;
         }
 
         static GameObject Need(string path) => Find(path) ?? throw new ArgumentException("no object " + path);
@@ -44,7 +57,7 @@ namespace Player
         {
             var text = new StringBuilder();
             if (path == null) foreach (var root in EngineHost.Roots()) Print(root.transform, 0, text);
-            else Print(Need(path).transform, 0, text);
+            else if (Need(path).activeInHierarchy) Print(Need(path).transform, 0, text);
             return text.ToString();
         }
 
@@ -66,6 +79,7 @@ namespace Player
         public static string Click(string path)
         {
             var button = Need(path).GetComponent<Button>();
+            if (!button.gameObject.activeInHierarchy) return path + " is not shown\n";
             if (!button.interactable) return path + " is not interactable\n";
             button.onClick.Invoke();
             EngineHost.Frame();

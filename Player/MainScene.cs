@@ -533,6 +533,7 @@ namespace Player
             button.starText = Label("star", starShop.transform);
             button.generateStarPos = button.transform;
             Button("open", button.transform, button, "OpenStarShop");
+            Button("back", starShop.transform, button, "StartCoroutine", "OnBackBtn");
             foreach (var id in Products)
             {
                 var b = Button(id, starShop.transform, null, null);

@@ -68,7 +68,9 @@ public class ChallengeTests : GameTest
 
         Click("Canvas/levels/level1");
         Click("Canvas/giveUp");
+        Wait(0.1f);
         Assert.True(Shown("Canvas/levels"));
+        Assert.Null(Find("challenge1(Clone)"));
         Click("Canvas/levels/level1");
         var level = Challenge.Instance.challengeScene;
         Click("Canvas/restart");

@@ -159,7 +159,12 @@ public class RewardTests : GameTest
         string printed = Printed(() => Click("CanvasTop/starShop/star_0.99"));
         Assert.Contains("not paid", printed);
         Assert.Equal(5, Stars);
+        Click("CanvasTop/starShop/back");
+        Wait(0.5f);
+        Assert.Equal(1, Time.timeScale);
 
+        Click("Canvas/StarShopBtn/open");
+        Wait(0.5f);
         StoreStandIn.Paid = true;
         Click("CanvasTop/starShop/star_0.99");
         Assert.Equal(35, Stars);
@@ -172,8 +177,8 @@ public class RewardTests : GameTest
         Click("CanvasTop/starShop/bundle_8.99");
         Assert.Equal(515, Stars);
         Click("Canvas/StarShopBtn/open");
-        Assert.False(Shown("CanvasTop/starShop/bundle_8.99"));
-        Click("CanvasTop/starShop/bundle_8.99");
+        Assert.Equal("", Player.Commands.Tree("CanvasTop/starShop/bundle_8.99"));
+        Assert.Equal("CanvasTop/starShop/bundle_8.99 is not shown\n", Player.Commands.Click("CanvasTop/starShop/bundle_8.99"));
         Assert.Equal(515, Stars);
 
         Click("Canvas/ShootShop/shopBtn");

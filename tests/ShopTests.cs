@@ -143,7 +143,7 @@ public class ShopTests : GameTest
         Assert.Equal(1, PlayerPrefs.GetInt("buyTimes0"));
         Wait(0.1f);
         Assert.Equal("$107", content.GetChild(0).Find("button/price").GetComponent<Text>().text);
-        content.GetChild(1).Find("StarBtn").GetComponent<Button>().onClick.Invoke();
+        Click("Canvas/shop/fortView/content/fort(Clone)[2]/StarBtn");
         Assert.Equal(8, Stars);
         Click("Canvas/shop/back");
         Assert.Equal(1, Time.timeScale);
@@ -156,12 +156,10 @@ public class ShopTests : GameTest
         PlayerPrefs.SetInt("FreeBuy", 1);
         PlayerPrefs.SetInt("star", 5);
         Click("Canvas/ShootShop/shopBtn");
-        content.GetChild(2).Find("StarBtn").GetComponent<Button>().onClick.Invoke();
+        Click("Canvas/shop/fortView/content/fort(Clone)[3]/StarBtn");
         Assert.True(content.GetChild(2).Find("StarBtn").GetComponent<Button>().interactable);
         Assert.False(content.GetChild(3).Find("StarBtn").GetComponent<Button>().interactable);
-        var ad = content.GetChild(1).Find("AdBtn");
-        Assert.True(ad.gameObject.activeSelf);
-        ad.GetComponent<Button>().onClick.Invoke();
+        Click("Canvas/shop/fortView/content/fort(Clone)[2]/AdBtn");
         Wait(0.1f);
         Assert.Equal(50, content.childCount);
         Assert.False(content.GetChild(1).Find("AdBtn").gameObject.activeSelf);

@@ -26,7 +26,8 @@ namespace UnityEngine.Events
             foreach (var (target, method, argument) in persistent.ToArray())
             {
                 if (!target) continue;
-                var m = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public).First(x => x.Name == method);
+                var m = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public).First(x => x.Name == method
+                    && (argument == null || x.GetParameters().Length == 0 || x.GetParameters()[0].ParameterType.IsInstanceOfType(argument)));
                 Engine.Run(() => m.Invoke(target, m.GetParameters().Length == 0 ? null : argument != null ? new[] { argument } : args));
             }
         }
