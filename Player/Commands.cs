@@ -57,7 +57,7 @@ namespace Player
         {
             var text = new StringBuilder();
             if (path == null) foreach (var root in EngineHost.Roots()) Print(root.transform, 0, text);
-            else if (Need(path).activeInHierarchy) Print(Need(path).transform, 0, text);
+            else if (Need(path) is GameObject go && go.activeInHierarchy) Print(go.transform, 0, text);
             return text.ToString();
         }
 
