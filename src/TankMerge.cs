@@ -128,7 +128,7 @@ public class TankMerge : MonoBehaviour
                     int nextPlantIndex = int.Parse(targetGO.name.Split(new string[] { "form" }, System.StringSplitOptions.None)[1]);
                     if (plantform.hasMerge_Shoot[nextPlantIndex])
                     {
-                        transform.localPosition = initPos;
+                        ResetSelf();
                     }
 
                     else if (plantform.hasShoot[nextPlantIndex] && nextPlantIndex != plantIndex)
@@ -143,7 +143,7 @@ public class TankMerge : MonoBehaviour
                             print("shoot_Merge_shoot");
                             if (nextFortLevel == plantform.forts.Length)
                             {
-                                transform.localPosition = initPos;
+                                ResetSelf();
                                 return;
                             }
                             GameObject tempMergeFort = null;
@@ -256,7 +256,7 @@ public class TankMerge : MonoBehaviour
                     int nextPlantIndex = int.Parse(targetGO.name.Split(new string[] { "Space" }, System.StringSplitOptions.None)[1]) - 1;
                     if (plantform.hasMerge[nextPlantIndex])
                     {
-                        transform.localPosition = initPos;
+                        ResetSelf();
                     }
 
                     else if (plantform.hasFort[nextPlantIndex] && plantform.fortInSpace[nextPlantIndex] != null)
@@ -271,7 +271,7 @@ public class TankMerge : MonoBehaviour
                             print("shoot_Merge_wait");
                             if (nextFortLevel == plantform.forts.Length)
                             {
-                                transform.localPosition = initPos;
+                                ResetSelf();
                                 return;
                             }
                             GameObject tempMergeFort = null;

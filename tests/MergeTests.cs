@@ -118,9 +118,9 @@ public class MergeTests : GameTest
     }
 
     [Fact]
-    public void DropCases_TopLevelPairAndDropOnNothing()
+    public void DropCases_RefusedDropsPutTheTankBack()
     {
-        LoadWithForts(50, 50);
+        LoadWithForts(50, 50, 50);
         var fort = SlotFort(0);
         var home = fort.transform.localPosition;
         Drag(fort, Find("Canvas/FortSpace2"));
@@ -132,6 +132,23 @@ public class MergeTests : GameTest
         Drag(fort, Find("Canvas/leagueName"));
         Assert.Equal("fort50(Clone)", Slot(0));
         Assert.Equal(home, fort.transform.localPosition);
+
+        Drag(SlotFort(1), Find("Canvas/plantform1"));
+        Drag(SlotFort(2), Find("Canvas/plantform2"));
+        foreach (var (shooter, target) in new[] { (1, "Canvas/FortSpace1"), (2, "Canvas/plantform1"), (1, "Canvas/plantform2"), (1, "Canvas/FortSpace2") })
+        {
+            if (target == "Canvas/plantform2") Plantform.Instance.hasMerge_Shoot[2] = true;
+            if (target == "Canvas/FortSpace2") Plantform.Instance.hasMerge[1] = true;
+            var tank = PlatformFort(shooter);
+            var onPlatform = tank.transform.position;
+            Drag(tank, Find(target));
+            Assert.Equal(onPlatform, tank.transform.position);
+            Assert.True(tank.GetComponentInChildren<ShootBall>().shootSwitch);
+            Assert.Equal(50, PlayerPrefs.GetInt("plantform_shoot" + (shooter - 1)));
+            Assert.Equal(50, PlayerPrefs.GetInt("plantform0"));
+        }
+        Wait(2);
+        Assert.True(Find("BallParent").transform.childCount > 0);
         NoErrors();
     }
 
