@@ -78,7 +78,7 @@ namespace Player
 
         public static string Click(string path)
         {
-            var button = Need(path).GetComponent<Button>();
+            var button = Need(path).GetComponent<Button>() ?? throw new ArgumentException(path + " is no button");
             if (!button.gameObject.activeInHierarchy) return path + " is not shown\n";
             if (!button.interactable) return path + " is not interactable\n";
             button.onClick.Invoke();
@@ -120,7 +120,7 @@ namespace Player
 
         public static string Type(string path, string text)
         {
-            Need(path).GetComponent<InputField>().text = text;
+            (Need(path).GetComponent<InputField>() ?? throw new ArgumentException(path + " is no input field")).text = text;
             return "";
         }
 

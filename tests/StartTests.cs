@@ -16,6 +16,8 @@ public class StartTests : GameTest
         Assert.Equal(0, Find("Canvas/piggy/piggySlider").GetComponent<UnityEngine.UI.Slider>().value);
         Assert.True(Shown("Canvas/buyFinger"));
         Assert.True(TTADManager.Instance.couldShow);
+        Assert.Equal("Canvas/gold is no button\n", Player.Commands.Run("click Canvas/gold"));
+        Assert.Equal("Canvas/gold is no input field\n", Player.Commands.Run("type Canvas/gold 5"));
         Wait(5);
         Assert.Empty(GameObject.FindGameObjectsWithTag("Brick"));
         NoErrors();
