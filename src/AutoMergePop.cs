@@ -91,6 +91,7 @@ public class AutoMergePop : MonoBehaviour {
     /// </summary>
     public void StartAutoMerge(int time) {
         StopCoroutine("AutoMergeCD");
+        StopCoroutine("AutoMerge");
         StartCoroutine("AutoMergeCD",time);
     }
     /// <summary>

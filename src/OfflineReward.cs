@@ -191,8 +191,8 @@ public class OfflineReward : MonoBehaviour
             long lTime = long.Parse(timeStamp + "0000000");
             TimeSpan toNow = new TimeSpan(lTime);
             var now = dtStart.Add(toNow);
-            // The reset happens only when the day of year is greater than the stored one.
-            if (now.DayOfYear - lastDay > 0)
+            // The reset happens when the day of year differs from the stored one.
+            if (now.DayOfYear != lastDay)
             {
                 PlayerPrefs.SetInt("DayOfYear", now.DayOfYear);
                 PlayerPrefs.SetInt("NewDay", 1);

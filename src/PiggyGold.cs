@@ -78,7 +78,7 @@ public class PiggyGold : MonoBehaviour
     void InitLeagueMax()
     {
         float[] leagueTarget = League.Instance.leagueTarget;
-        leagueMax = leagueTarget;
+        leagueMax = (float[])leagueTarget.Clone();
         for (int i = 0; i < leagueMax.Length; i++)
         {
             leagueMax[i] = leagueMax[i] * 2;

@@ -65,6 +65,7 @@ public class ShootBall : MonoBehaviour {
                     {
                         GameObject go2 = Instantiate<GameObject>
                         (ball, generagePos2.position, Quaternion.identity, ballParent);
+                        go2.GetComponent<BallAtk>().atk = go.GetComponent<BallAtk>().atk;
                         go2.transform.localScale *= 1.25f;
                         Rigidbody2D goRig2 = go2.GetComponent<Rigidbody2D>();
                         goRig2.AddForce(transform.up * shootSpeed);

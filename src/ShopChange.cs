@@ -61,37 +61,40 @@ public class ShopChange : MonoBehaviour
 		// about 2.9e18.
 		float num = float.Parse(PlayerPrefs.GetString("Gold", "1000"));
 		// Levels are 1-based. Items 0 to level-2 are owned, level-1 is for sale, and the rest are
-		// locked. The array indexing needs levels from 1 up to the array length.
+		// locked. One past the array length, every item is owned and none is for sale.
 		int downLevel = PlayerPrefs.GetInt("downLevel", 1);
 		int upLevel = PlayerPrefs.GetInt("upLevel", 1);
 		for (int i = 0; i < downLevel - 1; i++)
 		{
 			downOwners[i].SetActive(true);
 		}
-		downOwners[downLevel - 1].SetActive(false);
-		downLocks[downLevel - 1].SetActive(false);
-		if (num < downPrice[downLevel - 1])
+		if (downLevel <= downBtns.Length)
 		{
-			downBtns[downLevel - 1].interactable = false;
+			downOwners[downLevel - 1].SetActive(false);
+			downLocks[downLevel - 1].SetActive(false);
+			if (num < downPrice[downLevel - 1])
+			{
+				downBtns[downLevel - 1].interactable = false;
+			}
+			else
+			{
+				downBtns[downLevel - 1].interactable = true;
+			}
+			// Captures downLevel from this call. After a purchase, InitButton runs again and wires the
+			// next item.
+			downBtns[downLevel - 1].onClick.RemoveAllListeners();
+			downBtns[downLevel - 1].onClick.AddListener(delegate
+			{
+				// "##" formats the price with no decimals, so 80000 becomes "80000".
+				Gold.Instance.UseGold(downPrice[downLevel - 1].ToString("##"));
+				PlayerPrefs.SetInt("downLevel", downLevel + 1);
+				ShopManager.Instance.ClearFort();
+				ShopManager.Instance.InitShopAll();
+				InitButton();
+				// Reports the level just bought, for example "discount_lv_1".
+				TTADManager.Instance.Get_Virtual_Items("discount_lv_" + downLevel);
+			});
 		}
-		else
-		{
-			downBtns[downLevel - 1].interactable = true;
-		}
-		// Captures downLevel from this call. After a purchase, InitButton runs again and wires the
-		// next item.
-		downBtns[downLevel - 1].onClick.RemoveAllListeners();
-		downBtns[downLevel - 1].onClick.AddListener(delegate
-		{
-			// "##" formats the price with no decimals, so 80000 becomes "80000".
-			Gold.Instance.UseGold(downPrice[downLevel - 1].ToString("##"));
-			PlayerPrefs.SetInt("downLevel", downLevel + 1);
-			ShopManager.Instance.ClearFort();
-			ShopManager.Instance.InitShopAll();
-			InitButton();
-			// Reports the level just bought, for example "discount_lv_1".
-			TTADManager.Instance.Get_Virtual_Items("discount_lv_" + downLevel);
-		});
 		for (int j = downLevel; j < downBtns.Length; j++)
 		{
 			downLocks[j].SetActive(true);
@@ -100,24 +103,27 @@ public class ShopChange : MonoBehaviour
 		{
 			upOwners[k].SetActive(true);
 		}
-		if (num < upPrice[upLevel - 1])
+		if (upLevel <= upBtns.Length)
 		{
-			upBtns[upLevel - 1].interactable = false;
+			if (num < upPrice[upLevel - 1])
+			{
+				upBtns[upLevel - 1].interactable = false;
+			}
+			else
+			{
+				upBtns[upLevel - 1].interactable = true;
+			}
+			upOwners[upLevel - 1].SetActive(false);
+			upLocks[upLevel - 1].SetActive(false);
+			upBtns[upLevel - 1].onClick.RemoveAllListeners();
+			upBtns[upLevel - 1].onClick.AddListener(delegate
+			{
+				Gold.Instance.UseGold(upPrice[upLevel - 1].ToString("##"));
+				PlayerPrefs.SetInt("upLevel", upLevel + 1);
+				InitButton();
+				TTADManager.Instance.Get_Virtual_Items("strength_lv_" + upLevel);
+			});
 		}
-		else
-		{
-			upBtns[upLevel - 1].interactable = true;
-		}
-		upOwners[upLevel - 1].SetActive(false);
-		upLocks[upLevel - 1].SetActive(false);
-		upBtns[upLevel - 1].onClick.RemoveAllListeners();
-		upBtns[upLevel - 1].onClick.AddListener(delegate
-		{
-			Gold.Instance.UseGold(upPrice[upLevel - 1].ToString("##"));
-			PlayerPrefs.SetInt("upLevel", upLevel + 1);
-			InitButton();
-			TTADManager.Instance.Get_Virtual_Items("strength_lv_" + upLevel);
-		});
 		for (int l = upLevel; l < upBtns.Length; l++)
 		{
 			upLocks[l].SetActive(true);

@@ -135,7 +135,7 @@ public class StarGift : MonoBehaviour
     }
     IEnumerator CheckButton()
     {
-        if (TTADManager.Instance.couldShow)
+        if (TTADManager.Instance.couldShow && giftLevel < 4)
         {
             adBtn.interactable = true;
             adImage.color = new Color(adImage.color.r, adImage.color.g, adImage.color.b, 1);
@@ -146,6 +146,7 @@ public class StarGift : MonoBehaviour
             adImage.color = new Color(adImage.color.r, adImage.color.g, adImage.color.b, 0.5f);
         }
         yield return new WaitForSecondsRealtime(1);
+        StartCoroutine("CheckButton");
     }
 
 }

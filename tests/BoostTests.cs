@@ -66,6 +66,9 @@ public class BoostTests : GameTest
         Click("CanvasTop/autoMergePop/pop/star");
         Assert.Equal(7, Stars);
         Assert.True(Shown("Canvas/AutoMerge/cd"));
+        Wait(1);
+        Click("Canvas/AutoMerge/open");
+        Click("CanvasTop/autoMergePop/pop/star");
         Wait(2.8f);
         Assert.Equal("fort2(Clone)", Slot(0));
         Assert.Null(Slot(1));

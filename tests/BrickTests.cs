@@ -39,6 +39,12 @@ public class BrickTests : GameTest
         Assert.True(float.Parse(Gold) > 1000);
         Assert.True(PlayerPrefs.GetFloat("leagueProgress") > 0);
         Assert.StartsWith("$", Text("Canvas/gold"));
+
+        var shooter = PlatformFort(4).GetComponentInChildren<ShootBall>();
+        shooter.shootDouble = true;
+        Wait(0.5f);
+        foreach (Transform ball in GameObject.Find("BallParent").transform)
+            Assert.Equal(shooter.shootAtack, ball.GetComponent<BallAtk>().atk);
         NoErrors();
     }
 

@@ -9,13 +9,14 @@ public class RewardTests : GameTest
     [Fact]
     public void CheckIn_NewDayFromTimeServerClaimAndTomorrow()
     {
-        PlayerPrefs.SetInt("DayOfYear", 366);
+        PlayerPrefs.SetInt("DayOfYear", System.DateTime.Now.DayOfYear);
         Load();
         Wait(4);
         Assert.Equal(0, PlayerPrefs.GetInt("NewDay"));
         Assert.False(Shown("Canvas/CheckIn/tip"));
 
-        PlayerPrefs.SetInt("DayOfYear", 1);
+        // Last year's December 31 is a later day of the year than today.
+        PlayerPrefs.SetInt("DayOfYear", 366);
         Load();
         Wait(4);
         Assert.Equal(1, PlayerPrefs.GetInt("NewDay"));
@@ -35,7 +36,7 @@ public class RewardTests : GameTest
     [Fact]
     public void CheckIn_SevenDayCycleAndAdClaim()
     {
-        PlayerPrefs.SetInt("DayOfYear", 366);
+        PlayerPrefs.SetInt("DayOfYear", System.DateTime.Now.DayOfYear);
         PlayerPrefs.SetInt("NewDay", 1);
         PlayerPrefs.SetInt("CheckInDay", 6);
         Load();
@@ -115,7 +116,12 @@ public class RewardTests : GameTest
         Wait(0.2f);
         Assert.Equal("+10", Text("Canvas/StarGift/reward"));
         Assert.Equal("0/2", Text("Canvas/StarGift/count"));
-        void Ad() { Click("Canvas/StarGift/ad"); Wait(0.1f); }
+        YomobGame.Instance.ShowAd(YomobGame.VIDEO);
+        Find("Canvas/StarGift").GetComponent<StarGift>().StartCoroutine("CheckButton");
+        Assert.False(On("Canvas/StarGift/ad"));
+        Wait(1.5f);
+        Assert.True(On("Canvas/StarGift/ad"));
+        void Ad() { Click("Canvas/StarGift/ad"); Wait(1.1f); }
         Ad();
         Assert.Equal("1/2", Text("Canvas/StarGift/count"));
         Ad();

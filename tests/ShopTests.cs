@@ -76,6 +76,8 @@ public class ShopTests : GameTest
     public void League_FullBarSuggestWarningUpAndDowngradeByAd()
     {
         Load();
+        Assert.Equal(300, Find("Canvas/progress").GetComponent<Slider>().maxValue);
+        Assert.Equal(600, Find("Canvas/piggy/piggySlider").GetComponent<Slider>().maxValue);
         Progress.Instance.UpdateValue("600");
         Assert.True(Shown("Canvas/nextLeague"));
         Assert.Equal(1, PlayerPrefs.GetInt("GameReview"));
@@ -199,6 +201,17 @@ public class ShopTests : GameTest
         Buy();
         Assert.Equal("9905", Gold);
         Assert.Equal(1.05f, ShopManager.Instance.upAddition[PlayerPrefs.GetInt("upLevel") - 1]);
+
+        PlayerPrefs.SetInt("downLevel", 9);
+        PlayerPrefs.SetString("Gold", "3000000000000000000");
+        Load();
+        Click("Canvas/ShootShop/shopBtn");
+        Click("Canvas/shop/otherTab");
+        Click("Canvas/shop/otherView/down9/buy");
+        Assert.Equal(10, PlayerPrefs.GetInt("downLevel"));
+        Assert.True(Shown("Canvas/shop/otherView/down9/owned"));
+        Click("Canvas/shop/otherView/up2/buy");
+        Assert.Equal(3, PlayerPrefs.GetInt("upLevel"));
         NoErrors();
     }
 }
