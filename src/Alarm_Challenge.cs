@@ -36,8 +36,8 @@ public class Alarm_Challenge : MonoBehaviour
         {
             line.DOColor(lineColor,0.5f);
             alarm.DOColor(alarmColor, 0.5f).OnComplete(() => {
-                line.DOColor(hideAlarm, 0.5f);
-                alarm.DOColor(hideLine, 0.5f);
+                line.DOColor(hideLine, 0.5f);
+                alarm.DOColor(hideAlarm, 0.5f);
             });
             yield return new WaitForSeconds(1.0f);
         }
@@ -59,7 +59,7 @@ public class Alarm_Challenge : MonoBehaviour
         isAlarm = false;
         StopCoroutine("AlarmIe");
         // Stopping fades both out over 0.2 s.
-        line.DOColor(hideAlarm, 0.2f);
-        alarm.DOColor(hideLine, 0.2f);
+        line.DOColor(hideLine, 0.2f);
+        alarm.DOColor(hideAlarm, 0.2f);
     }
 }

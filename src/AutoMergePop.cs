@@ -108,6 +108,7 @@ public class AutoMergePop : MonoBehaviour {
             yield return new WaitForSecondsRealtime(1);
             time--;       
         }
+        remainTime = 0;
         AutoMergeFinish();
     }
     void AutoMergeFinish() {

@@ -80,7 +80,7 @@ public class Challenge : MonoBehaviour
     {
         int result = 0;
         int totalLv = 50;
-        for (int i = 0; i < totalLv; i++)
+        for (int i = 1; i <= totalLv; i++)
         {
             if (PlayerPrefs.GetInt("challenge" + i, 0) == 1)
             {

@@ -17,14 +17,14 @@ public class Gold : MonoBehaviour
     public void GetGold(string number)
     {
         string tempNum = PlayerPrefs.GetString("Gold", "1000");
-        tempNum = (float.Parse(number) + float.Parse(tempNum)).ToString("0");
+        tempNum = (double.Parse(number) + double.Parse(tempNum)).ToString("0");
         gold.text = "$" + Conversion.StringUnit(tempNum);
         PlayerPrefs.SetString("Gold", tempNum);
     }
     public void UseGold(string number)
     {
         string tempNum = PlayerPrefs.GetString("Gold", "1000");
-        tempNum = (float.Parse(tempNum) - float.Parse(number)).ToString("0");
+        tempNum = (double.Parse(tempNum) - double.Parse(number)).ToString("0");
         gold.text = "$" +Conversion.StringUnit(tempNum);
         PlayerPrefs.SetString("Gold", tempNum);
     }

@@ -11,9 +11,9 @@ public class LevelMode : MonoBehaviour
     {
         //计算已闯关次数
         int result = 0;
-        // Counts challenge0 to challenge49 saved as 1. The label shows passed out of 50.
+        // Counts challenge1 to challenge50 saved as 1. The label shows passed out of 50.
         int totalLv = 50;
-        for (int i = 0; i < totalLv; i++)
+        for (int i = 1; i <= totalLv; i++)
         {
             if (PlayerPrefs.GetInt("challenge" + i,0) == 1)
             {

@@ -159,6 +159,7 @@ public class SpeedUpPop : MonoBehaviour
 		_content.localScale = Vector3.zero;
 		_image.localScale = Vector3.zero;
 		_starbtn.localScale = Vector3.zero;
+		_timeBar.localScale = Vector3.zero;
 	}
 
 	public void StartCountDown()
@@ -175,6 +176,7 @@ public class SpeedUpPop : MonoBehaviour
 		if (Timer.Instance.moneyTimeInt > 1650)
 		{
 			Timer.Instance.StartCountDown(1800f);
+			timeBarFill.DOScale(new Vector3((float)Timer.Instance.moneyTimeInt / 1800f, 1f, 1f), 0.5f).SetUpdate(true);
 			return;
 		}
 		Timer.Instance.StartCountDown(Timer.Instance.moneyTimeInt + 150);

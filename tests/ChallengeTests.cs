@@ -6,7 +6,7 @@ public class ChallengeTests : GameTest
     [Fact]
     public void Challenge_PassRecordsThePlayedLevelAndHomeReturns()
     {
-        PlayerPrefs.SetInt("challenge0", 1);
+        PlayerPrefs.SetInt("challenge50", 1);
         Load();
         Assert.Equal("1/50", Text("Canvas/LevelMode/passed"));
         Click("Canvas/LevelMode/play");
