@@ -37,8 +37,8 @@ public class CheckIn : MonoBehaviour
 	{
 		// NewDay above zero means a claim is due. This method only shows or hides the hint
 		// markers.
-		int @int = PlayerPrefs.GetInt("NewDay", 0);
-		if (@int > 0)
+		int newDay = PlayerPrefs.GetInt("NewDay", 0);
+		if (newDay > 0)
 		{
 			tip_main.SetActive(true);
 			tip_checkin.SetActive(true);
@@ -56,14 +56,14 @@ public class CheckIn : MonoBehaviour
 		checkInPop.SetActive(true);
 		content.DOScale(0f, 0.3f).From().SetUpdate(true)
 			.SetEase(Ease.OutBack);
-		int @int = PlayerPrefs.GetInt("CheckInDay", 0);
+		int checkInDay = PlayerPrefs.GetInt("CheckInDay", 0);
 		// After seven claims, the cycle restarts at day 0, but only when the pop-up is opened.
-		if (@int >= 7)
+		if (checkInDay >= 7)
 		{
 			PlayerPrefs.SetInt("CheckInDay", 0);
-			@int = 0;
+			checkInDay = 0;
 		}
-		for (int i = 0; i < @int; i++)
+		for (int i = 0; i < checkInDay; i++)
 		{
 			gettedGOs[i].SetActive(true);
 		}
@@ -82,20 +82,20 @@ public class CheckIn : MonoBehaviour
 	public void OnClaimBtn()
 	{
 		// The reward index is the count before this claim, so the first claim pays rewards[0].
-		int @int = PlayerPrefs.GetInt("CheckInDay", 0);
-		PlayerPrefs.SetInt("CheckInDay", @int + 1);
+		int checkInDay = PlayerPrefs.GetInt("CheckInDay", 0);
+		PlayerPrefs.SetInt("CheckInDay", checkInDay + 1);
 		PlayerPrefs.SetInt("NewDay", 0);
 		FlyDiamond.Instance.IAP_Star(generateStarPos);
-		Diamond.Instance.GetDiamond(rewards[@int]);
-		TTADManager.Instance.Get_Coins(rewards[@int], "CheckIn");
+		Diamond.Instance.GetDiamond(rewards[checkInDay]);
+		TTADManager.Instance.Get_Coins(rewards[checkInDay], "CheckIn");
 		tip_main.SetActive(false);
 		tip_checkin.SetActive(false);
-		gettedGOs[@int].SetActive(true);
-		gettedGOs[@int].transform.DOScale(0f, 0.2f).From().SetUpdate(true);
+		gettedGOs[checkInDay].SetActive(true);
+		gettedGOs[checkInDay].transform.DOScale(0f, 0.2f).From().SetUpdate(true);
 		claimBtn.gameObject.SetActive(false);
 		adBtn.gameObject.SetActive(false);
 		tomorrow.SetActive(true);
-		TTADManager.Instance.Daily_Reward(@int + 1, "no");
+		TTADManager.Instance.Daily_Reward(checkInDay + 1, "no");
 	}
 
 	public void OnAdBtn()
@@ -109,20 +109,20 @@ public class CheckIn : MonoBehaviour
 		TTADManager.Instance.RewardFinish += delegate
 		{
 			TTADManager.Instance.Ad_View("CheckIn");
-			int @int = PlayerPrefs.GetInt("CheckInDay", 0);
-			PlayerPrefs.SetInt("CheckInDay", @int + 1);
+			int checkInDay = PlayerPrefs.GetInt("CheckInDay", 0);
+			PlayerPrefs.SetInt("CheckInDay", checkInDay + 1);
 			PlayerPrefs.SetInt("NewDay", 0);
 			FlyDiamond.Instance.IAP_Star(generateStarPos);
-			Diamond.Instance.GetDiamond(rewards[@int]);
-			TTADManager.Instance.Get_Coins(rewards[@int], "CheckIn");
+			Diamond.Instance.GetDiamond(rewards[checkInDay]);
+			TTADManager.Instance.Get_Coins(rewards[checkInDay], "CheckIn");
 			tip_main.SetActive(false);
 			tip_checkin.SetActive(false);
-			gettedGOs[@int].SetActive(true);
-			gettedGOs[@int].transform.DOScale(0f, 0.2f).From().SetUpdate(true);
+			gettedGOs[checkInDay].SetActive(true);
+			gettedGOs[checkInDay].transform.DOScale(0f, 0.2f).From().SetUpdate(true);
 			claimBtn.gameObject.SetActive(false);
 			adBtn.gameObject.SetActive(false);
 			tomorrow.SetActive(true);
-			TTADManager.Instance.Daily_Reward(@int + 1, "yes");
+			TTADManager.Instance.Daily_Reward(checkInDay + 1, "yes");
 		};
 	}
 

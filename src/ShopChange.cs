@@ -59,7 +59,7 @@ public class ShopChange : MonoBehaviour
 	{
 		// Gold is kept as a string and parsed as float, with 1000 when unset. Prices here reach
 		// about 2.9e18.
-		float num = float.Parse(PlayerPrefs.GetString("Gold", "1000"));
+		float gold = float.Parse(PlayerPrefs.GetString("Gold", "1000"));
 		// Levels are 1-based. Items 0 to level-2 are owned, level-1 is for sale, and the rest are
 		// locked. One past the array length, every item is owned and none is for sale.
 		int downLevel = PlayerPrefs.GetInt("downLevel", 1);
@@ -72,7 +72,7 @@ public class ShopChange : MonoBehaviour
 		{
 			downOwners[downLevel - 1].SetActive(false);
 			downLocks[downLevel - 1].SetActive(false);
-			if (num < downPrice[downLevel - 1])
+			if (gold < downPrice[downLevel - 1])
 			{
 				downBtns[downLevel - 1].interactable = false;
 			}
@@ -105,7 +105,7 @@ public class ShopChange : MonoBehaviour
 		}
 		if (upLevel <= upBtns.Length)
 		{
-			if (num < upPrice[upLevel - 1])
+			if (gold < upPrice[upLevel - 1])
 			{
 				upBtns[upLevel - 1].interactable = false;
 			}

@@ -53,11 +53,11 @@ public class SpeedUpPop : MonoBehaviour
 
 	private void CheckButton()
 	{
-		int @int = PlayerPrefs.GetInt("star", 0);
+		int star = PlayerPrefs.GetInt("star", 0);
 		// The price is fetched from ShopManager on each check, so it can change between opens.
 		starPrice = ShopManager.Instance.GetStarPrice();
 		starText.text = starPrice.ToString();
-		if (@int >= starPrice)
+		if (star >= starPrice)
 		{
 			starbtn.interactable = true;
 		}
