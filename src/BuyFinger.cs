@@ -18,25 +18,25 @@ public class BuyFinger : MonoBehaviour
 		if (hasTank)
 		{
 			start.position = tank;
-			base.transform.localPosition = start.localPosition;
+			transform.localPosition = start.localPosition;
 		}
 		// Stops the old loop and its tweens first so that repeated calls never stack animations.
-		base.StopCoroutine("Move");
-		base.transform.DOKill();
-		base.StartCoroutine("Move");
+		StopCoroutine("Move");
+		transform.DOKill();
+		StartCoroutine("Move");
 	}
 
 	private System.Collections.IEnumerator Move()
 	{
 		while (true)
 		{
-			base.transform.DOLocalMove(end.localPosition, 0.8f).OnComplete(delegate
+			transform.DOLocalMove(end.localPosition, 0.8f).OnComplete(delegate
 			{
-				base.transform.localPosition = start.localPosition;
+				transform.localPosition = start.localPosition;
 			});
-			base.transform.GetComponent<Image>().DOFade(0.3f, 0.8f).OnComplete(delegate
+			transform.GetComponent<Image>().DOFade(0.3f, 0.8f).OnComplete(delegate
 			{
-				base.transform.GetComponent<Image>().color = Color.white;
+				transform.GetComponent<Image>().color = Color.white;
 			});
 			// The wait equals the tween length, so each cycle starts after the previous one has
 			// reset.

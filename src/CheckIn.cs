@@ -27,7 +27,7 @@ public class CheckIn : MonoBehaviour
 
 	private void Start()
 	{
-		base.StartCoroutine(CheckNetWork());
+		StartCoroutine(CheckNetWork());
 		// Indexed by the stored CheckInDay, 0 to 6: the first claim pays 10 and the seventh pays
 		// 66.
 		rewards = new int[7] { 10, 15, 20, 25, 30, 40, 66 };
@@ -168,6 +168,6 @@ public class CheckIn : MonoBehaviour
 		}
 		// On failure, retries after 5 s of scaled time by starting a fresh coroutine.
 		yield return new WaitForSeconds(5f);
-		base.StartCoroutine(CheckNetWork());
+		StartCoroutine(CheckNetWork());
 	}
 }

@@ -6,6 +6,6 @@ public class EventPS : MonoBehaviour
 	private void Start()
 	{
 		// Punches by 0.1 with 3 vibrations over 0.5 s, looping forever as a pulsing hint.
-		base.transform.DOPunchScale(new Vector3(0.1f, 0.1f, 0.1f), 0.5f, 3, 1f).SetLoops(-1, LoopType.Yoyo);
+		transform.DOPunchScale(new Vector3(0.1f, 0.1f, 0.1f), 0.5f, 3, 1f).SetLoops(-1, LoopType.Yoyo);
 	}
 }

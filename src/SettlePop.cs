@@ -13,20 +13,20 @@ public class SettlePop : MonoBehaviour
 	private void OnEnable()
 	{
 		Plantform.Instance.settling = true;
-		Transform transform = base.transform.Find("SettlePop");
-		transform.localScale = Vector3.zero;
-		transform.DOScale(1f, 0.7f).SetEase(Ease.OutBack);
+		Transform pop = transform.Find("SettlePop");
+		pop.localScale = Vector3.zero;
+		pop.DOScale(1f, 0.7f).SetEase(Ease.OutBack);
 		// Shows one less than the stored curLevel, so a stored 5 reads "Level 4" and an empty
 		// store reads "Level 0".
 		curLevel.text = "Level " + (PlayerPrefs.GetInt("curLevel", 1) - 1).ToString();
 		// Started by name so that OnDisable can stop it with StopCoroutine by the same name.
-		base.StartCoroutine("CreatFirework");
+		StartCoroutine("CreatFirework");
 	}
 
 	private void OnDisable()
 	{
 		Plantform.Instance.settling = false;
-		base.StopCoroutine("CreatFirework");
+		StopCoroutine("CreatFirework");
 		// Removes the firework still alive when the loop was stopped during its 3 s wait.
 		ClearFirework();
 	}
@@ -35,9 +35,9 @@ public class SettlePop : MonoBehaviour
 	{
 		while (true)
 		{
-			GameObject fireObj = UnityEngine.Object.Instantiate(PSManager.Instance.LevelPass, fireParent);
+			GameObject fireObj = Instantiate(PSManager.Instance.LevelPass, fireParent);
 			yield return new WaitForSeconds(3f);
-			UnityEngine.Object.Destroy(fireObj);
+			Destroy(fireObj);
 		}
 	}
 
@@ -45,7 +45,7 @@ public class SettlePop : MonoBehaviour
 	{
 		for (int i = 0; i < fireParent.childCount; i++)
 		{
-			UnityEngine.Object.Destroy(fireParent.GetChild(i).gameObject);
+			Destroy(fireParent.GetChild(i).gameObject);
 		}
 	}
 }

@@ -39,7 +39,7 @@ public class SpeedUpPop : MonoBehaviour
 		Show();
 		if (ShootShop.Instance.speedUp)
 		{
-			base.StartCoroutine(CountDown());
+			StartCoroutine(CountDown());
 		}
 		else
 		{
@@ -77,7 +77,7 @@ public class SpeedUpPop : MonoBehaviour
 
 	public void OnBackBtn()
 	{
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 		Reset();
 		// The tweens and waits in this pop-up use unscaled time, so they run whatever timeScale
 		// is.
@@ -101,7 +101,7 @@ public class SpeedUpPop : MonoBehaviour
 			StartCountDown();
 			// The bar fill is the remaining seconds over the 1800 s cap, so 150 s gives about
 			// 0.083.
-			timeBarFill.DOScale(new Vector3((float)Timer.Instance.moneyTimeInt / 1800f, 1f, 1f), 0.5f).SetUpdate(true);
+			timeBarFill.DOScale(new Vector3(Timer.Instance.moneyTimeInt / 1800f, 1f, 1f), 0.5f).SetUpdate(true);
 		}
 		else
 		{
@@ -124,7 +124,7 @@ public class SpeedUpPop : MonoBehaviour
 				firstSpeedUp = true;
 				ShootShop.Instance.StartSpeedUp();
 				StartCountDown();
-				timeBarFill.DOScale(new Vector3((float)Timer.Instance.moneyTimeInt / 1800f, 1f, 1f), 0.5f).OnComplete(delegate
+				timeBarFill.DOScale(new Vector3(Timer.Instance.moneyTimeInt / 1800f, 1f, 1f), 0.5f).OnComplete(delegate
 				{
 				}).SetUpdate(true);
 			}
@@ -166,7 +166,7 @@ public class SpeedUpPop : MonoBehaviour
 	{
 		// A new boost starts with 150 seconds.
 		Timer.Instance.StartCountDown(150f);
-		base.StartCoroutine(CountDown());
+		StartCoroutine(CountDown());
 	}
 
 	public void AddCountDown()
@@ -176,11 +176,11 @@ public class SpeedUpPop : MonoBehaviour
 		if (Timer.Instance.moneyTimeInt > 1650)
 		{
 			Timer.Instance.StartCountDown(1800f);
-			timeBarFill.DOScale(new Vector3((float)Timer.Instance.moneyTimeInt / 1800f, 1f, 1f), 0.5f).SetUpdate(true);
+			timeBarFill.DOScale(new Vector3(Timer.Instance.moneyTimeInt / 1800f, 1f, 1f), 0.5f).SetUpdate(true);
 			return;
 		}
 		Timer.Instance.StartCountDown(Timer.Instance.moneyTimeInt + 150);
-		timeBarFill.DOScale(new Vector3((float)Timer.Instance.moneyTimeInt / 1800f, 1f, 1f), 0.5f).SetUpdate(true);
+		timeBarFill.DOScale(new Vector3(Timer.Instance.moneyTimeInt / 1800f, 1f, 1f), 0.5f).SetUpdate(true);
 	}
 
 	private System.Collections.IEnumerator CountDown()
@@ -194,11 +194,11 @@ public class SpeedUpPop : MonoBehaviour
 			if (!ShootShop.Instance.speedUp)
 			{
 				yield return new WaitForSecondsRealtime(1f);
-				timeBarFill.localScale = new Vector3((float)countDown / 1800f, 1f, 1f);
+				timeBarFill.localScale = new Vector3(countDown / 1800f, 1f, 1f);
 			}
 			else
 			{
-				timeBarFill.localScale = new Vector3((float)countDown / 1800f, 1f, 1f);
+				timeBarFill.localScale = new Vector3(countDown / 1800f, 1f, 1f);
 				yield return new WaitForSecondsRealtime(1f);
 			}
 		}
