@@ -19,14 +19,14 @@ public class YomobGame : MonoBehaviour
     public static System.Action<string> OnAdFailedCallback;//广告加载失败
     public static System.Action<string> OnRewardLoadedCallBack;//广告加载成功
 
-    private static AndroidJavaObject _AndroidJavaObject;
-    private static AndroidJavaClass _AndroidJavaClass;
+    private static AndroidJavaObject currentActivity;
+    private static AndroidJavaClass unityPlayer;
 
     public static void Init()
     {
         // Only the first call creates the host object and binds currentActivity. Later calls do
         // nothing.
-        if (_AndroidJavaClass == null)
+        if (unityPlayer == null)
         {
             var go = new GameObject("YomobGame");
             // Hidden and kept across scene loads, so callbacks still have a receiver after scene
@@ -34,8 +34,8 @@ public class YomobGame : MonoBehaviour
             go.hideFlags = HideFlags.HideAndDontSave;
             GameObject.DontDestroyOnLoad(go);
             go.AddComponent<YomobGame>();
-            _AndroidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            _AndroidJavaObject = _AndroidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
+            unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
         }
     }
 
@@ -47,49 +47,49 @@ public class YomobGame : MonoBehaviour
 
     public void initLog(string name, string channel, string logId)
     {
-        if (_AndroidJavaObject != null)
+        if (currentActivity != null)
         {
-            _AndroidJavaObject.Call("initLog", new object[] { name, channel, logId });
+            currentActivity.Call("initLog", new object[] { name, channel, logId });
         }
     }
 
     public void initAd(string appId, string appName, string rewardId)
     {
-        if (_AndroidJavaObject != null)
+        if (currentActivity != null)
         {
-            _AndroidJavaObject.Call("initAdAndLoad", new object[] { appId, appName, rewardId });
+            currentActivity.Call("initAdAndLoad", new object[] { appId, appName, rewardId });
         }
     }
 
     public static bool IsReady(string type)
     {
         // Returns false without calling into Java when Init has not run.
-        return (_AndroidJavaObject != null) && _AndroidJavaObject.Call<bool>("isReady", new object[] { type });
+        return (currentActivity != null) && currentActivity.Call<bool>("isReady", new object[] { type });
     }
 
     public static void SetDebug(bool debug)
     {
-        if (_AndroidJavaObject != null)
-            _AndroidJavaObject.Call("setDebug", new object[] { debug ? "yes" : "" });
+        if (currentActivity != null)
+            currentActivity.Call("setDebug", new object[] { debug ? "yes" : "" });
     }
 
     public static void MarkPoint(string points)
     {
         Debug.Log(points);
-        if (_AndroidJavaObject != null)
-            _AndroidJavaObject.Call("markPoint", new object[] { points });
+        if (currentActivity != null)
+            currentActivity.Call("markPoint", new object[] { points });
     }
 
     public static void ShowToast(string msg)
     {
-        if (_AndroidJavaObject != null)
-            _AndroidJavaObject.Call("showToast", new object[] { msg });
+        if (currentActivity != null)
+            currentActivity.Call("showToast", new object[] { msg });
     }
 
     public void ShowAd(string type)
     {
-        if (_AndroidJavaObject != null)
-            _AndroidJavaObject.Call("showAd", new object[] { type });
+        if (currentActivity != null)
+            currentActivity.Call("showAd", new object[] { type });
     }
 
     /// <summary>
@@ -97,7 +97,7 @@ public class YomobGame : MonoBehaviour
     /// </summary>
     public static int GetOsVersion()
     {
-        return _AndroidJavaObject.Call<int>("getOsVersion");
+        return currentActivity.Call<int>("getOsVersion");
     }
 
     /**********************************************************
@@ -106,35 +106,35 @@ public class YomobGame : MonoBehaviour
      * ********************************************************/
     public void OnAdShow(string msg)
     {
-        _AndroidJavaObject.Call("showToast", new object[] { "OnAdShow" });
+        currentActivity.Call("showToast", new object[] { "OnAdShow" });
         if (OnAdShowCallback != null)
             OnAdShowCallback(msg);
     }
 
     public void OnAdClose(string msg)
     {
-        _AndroidJavaObject.Call("showToast", new object[] { "OnAdClose" });
+        currentActivity.Call("showToast", new object[] { "OnAdClose" });
         if (OnAdCloseCallback != null)
             OnAdCloseCallback(msg);
     }
 
     public void OnAdClick(string msg)
     {
-        _AndroidJavaObject.Call("showToast", new object[] { "OnAdClick" });
+        currentActivity.Call("showToast", new object[] { "OnAdClick" });
         if (OnAdClickCallback != null)
             OnAdClickCallback(msg);
     }
 
     public void OnAdError(string msg)
     {
-        _AndroidJavaObject.Call("showToast", new object[] { "OnAdFailed" });
+        currentActivity.Call("showToast", new object[] { "OnAdFailed" });
         if (OnAdFailedCallback != null)
             OnAdFailedCallback(msg);
     }
 
     public void OnRewardLoaded(string msg)
     {
-        _AndroidJavaObject.Call("showToast", new object[] { "OnRewardLoaded" });
+        currentActivity.Call("showToast", new object[] { "OnRewardLoaded" });
         if (OnRewardLoadedCallBack != null)
             OnRewardLoadedCallBack(msg);
     }
